@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class RevMobHandler : MonoBehaviour {
+
+	void Start () 
+    {
+    }
+
+     void Update ()
+     {
+     }
+}
