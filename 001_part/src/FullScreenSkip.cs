@@ -43,6 +43,6 @@ public class FullScreenSkip : MonoBehaviour
 	
 	void  OnMouseDown()
 	{
-		GameController.GetInstance().FullAdsSkipped();
+		FullAdsController.getInstance().AdsSkipped();
 	}
 }

@@ -1,0 +1,4 @@
+public interface BannerAdsInterface
+{
+	void BannerAdsClicked();
+}
