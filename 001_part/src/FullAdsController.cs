@@ -228,6 +228,7 @@ public class FullAdsController : MonoBehaviour{
 		if(_state != State.EIdle)
 		{
 			levelToLoadStr = null;
+			levelToLoad = nextLevelIndex;
 			Debug.Log("show ads");
 			Application.LoadLevel("AdsScene");
 		}
@@ -257,7 +258,21 @@ public class FullAdsController : MonoBehaviour{
 	
 	public void DisplayFullAds(string nextLevelIndex)
 	{
-		levelToLoad = -1;
+		if(_state != State.EIdle)
+		{
+			levelToLoad = -1;
+			levelToLoadStr = nextLevelIndex;
+			Debug.Log("show ads");
+			Application.LoadLevel("AdsScene");
+		}
+	}
+	
+	private void LoadNextLevel()
+	{
+		if(levelToLoadStr != null)
+			Application.LoadLevel(levelToLoadStr);
+		else
+			Application.LoadLevel(levelToLoad);
 	}
 	
 	public void SetObserver(FullAdsInterface notifier)
@@ -272,6 +287,7 @@ public class FullAdsController : MonoBehaviour{
 		{
 			Observer.FullAdsSkipped();
 		}
+		LoadNextLevel();
 	}
 	
 	public	void FullAdsClicked()
@@ -293,6 +309,7 @@ public class FullAdsController : MonoBehaviour{
 		{
 			Observer.FullAdsClicked();
 		}
+		LoadNextLevel();
 	}
 
     private void SaveSMUserAgent(string userAgent)
