@@ -39,10 +39,10 @@ public class zneGifAnimation : MonoBehaviour
 	int frame;
 	void Update()
 	{
-		zneGifClip clip = GetComponent<zneGifComponent>()._clip;
-		if (clip == null || clip.HasError() || !GetComponent<zneGifComponent>().playing)
+		zneGifComponent gif = GetComponent<zneGifComponent>();
+		if (gif._clip == null || gif._clip.HasError() || !gif.playing)
 			return;
-		Texture2D texture = clip.frames[frame++ % clip.frames.Count];
+		Texture2D texture = gif._clip.frames[frame++ % gif._clip.frames.Count];
 		if (renderer != null)
 			renderer.material.mainTexture = texture;
 		else if (guiTexture != null)
