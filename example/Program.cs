@@ -20,11 +20,11 @@ do
 	switch (words[0])
 	{
 		case "tilt":
-			Input.acceleration = new Vector3(float.Parse(arg, CultureInfo.InvariantCulture), 0, 0);
+			Input.acceleration = new Vector3(Number(arg), 0, 0);
 			break;
 		case "touch":
 			string[] xy = arg.Split(' ');
-			Input.touches = new[] { new Touch { position = new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)) } };
+			Input.touches = new[] { new Touch { position = new Vector2(Number(xy[0]), Number(xy[1])) } };
 			break;
 		case "key":
 			Input.keysDown.Add(Enum.Parse<KeyCode>(arg));
@@ -39,7 +39,7 @@ do
 			FullAdsController.getInstance().RequestAndDisplayFullAds(int.Parse(arg));
 			break;
 		case "wait":
-			for (float waited = Time.deltaTime; waited < float.Parse(arg, CultureInfo.InvariantCulture); waited += Time.deltaTime)
+			for (float waited = Time.deltaTime, seconds = Number(arg); waited < seconds; waited += Time.deltaTime)
 			{
 				Host.Frame();
 				Thread.Sleep((int)(Time.deltaTime * 1000));
@@ -57,3 +57,5 @@ do
 	Console.Write(Host.gui);
 }
 while ((line = Console.ReadLine()) != null);
+
+static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
