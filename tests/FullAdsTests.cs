@@ -51,6 +51,19 @@ public class FullAdsTests : EngineTest
 	}
 
 	[Fact]
+	public void OnAPhoneWithNoUserAgentTheFallbackIsSentAndSavedOnce()
+	{
+		Application.platform = RuntimePlatform.Android;
+		Host.Frame();
+		ads.RequestFullAds();
+		FramesUntil(() => ads._state == FullAdsController.State.EReady);
+		string[] parts = Requests()[0].Split("&UserAgentSM=");
+		Assert.Equal(2, parts.Length);
+		Assert.StartsWith("Mozilla%2F5.0+(Linux", parts[1]);
+		Assert.Equal(PlayerPrefs.GetString("SMUserAgent"), parts[1].Split('&')[0]);
+	}
+
+	[Fact]
 	public void NothingIsAskedWhenAdsAreOff()
 	{
 		ads.SMAdsEnabled = false;

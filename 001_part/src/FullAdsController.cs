@@ -92,8 +92,6 @@ public class FullAdsController : MonoBehaviour{
            		 if( userAgent == null  || userAgent == "none")
 			{
                   userAgent = "Mozilla/5.0 (Linux; U; Android 4.1.2; en-gb; GT-I8262 Build/JZO54K) AppleWebKit/534.30 (KHTML, like Gecko) Version/4.0 Mobile Safari/534.30";
-                  userAgent  = WWW.EscapeURL(userAgent);
-                  fetchAdsUrl =fetchAdsUrl+"&UserAgentSM="+userAgent;
            		}
            	 } 
             
