@@ -135,9 +135,12 @@ namespace UnityEngine
 		public Material material = new Material();
 	}
 
+	public enum TouchPhase { Began, Stationary }
+
 	public struct Touch
 	{
 		public Vector2 position;
+		public TouchPhase phase;
 	}
 
 	public enum KeyCode { Escape }

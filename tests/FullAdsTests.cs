@@ -158,6 +158,17 @@ public class FullAdsTests : EngineTest
 	}
 
 	[Fact]
+	public void AFingerHeldOnTheAdSinceBeforeItShowedDoesNotClickIt()
+	{
+		ShowAd(3);
+		Input.touches = new[] { new Touch { position = new Vector2(Screen.width / 2, Screen.height / 2), phase = TouchPhase.Stationary } };
+		Host.Frame();
+		Assert.Empty(Host.openedURLs);
+		Assert.Equal(new[] { "received" }, told);
+		Assert.Equal("AdsScene", Host.level);
+	}
+
+	[Fact]
 	public void TheSkipButtonSitsInACornerAndAMouseDownSkips()
 	{
 		ShowAd(3);

@@ -10,7 +10,7 @@ public class AdsImage : MonoBehaviour
 	// Update is called once per frame
 	void Update () {
 		
-		if(Input.touchCount > 0)
+		if(Input.touchCount > 0 && Input.touches[0].phase == TouchPhase.Began)
 		{
 			if(skipButton != null && skipButton.HitTest(Input.touches[0].position))
 			{
