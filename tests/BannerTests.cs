@@ -46,10 +46,7 @@ public class BannerTests : EngineTest
 	{
 		Application.platform = RuntimePlatform.Android;
 		FramesUntil(() => banner.guiTexture.texture != null);
-		string[] parts = Requests()[0].Split("&UserAgentSM=");
-		Assert.Equal(2, parts.Length);
-		Assert.StartsWith("Mozilla%2F5.0+(Linux", parts[1]);
-		Assert.Equal(PlayerPrefs.GetString("SMUserAgent"), parts[1].Split('&')[0]);
+		AssertFallbackUserAgentSentAndSavedOnce();
 	}
 
 	[Fact]

@@ -53,7 +53,16 @@ public class EngineTest : FullAdsInterface, BannerAdsInterface
 		}
 	}
 
-	protected static void Touch(float x, float y) => Input.touches = new[] { new Touch { position = new Vector2(x, y) } };
+	protected static void Touch(float x, float y, TouchPhase phase = TouchPhase.Began) => Input.touches = new[] { new Touch { position = new Vector2(x, y), phase = phase } };
+
+	// The first request carries the fallback user agent once, escaped once, and that value is saved.
+	protected static void AssertFallbackUserAgentSentAndSavedOnce()
+	{
+		string[] parts = Requests()[0].Split("&UserAgentSM=");
+		Assert.Equal(2, parts.Length);
+		Assert.StartsWith("Mozilla%2F5.0+(Linux", parts[1]);
+		Assert.Equal(PlayerPrefs.GetString("SMUserAgent"), parts[1].Split('&')[0]);
+	}
 
 	protected static GameObject Find(string name) => Host.objects.Find(o => o.name == name);
 

@@ -57,10 +57,7 @@ public class FullAdsTests : EngineTest
 		Host.Frame();
 		ads.RequestFullAds();
 		FramesUntil(() => ads._state == FullAdsController.State.EReady);
-		string[] parts = Requests()[0].Split("&UserAgentSM=");
-		Assert.Equal(2, parts.Length);
-		Assert.StartsWith("Mozilla%2F5.0+(Linux", parts[1]);
-		Assert.Equal(PlayerPrefs.GetString("SMUserAgent"), parts[1].Split('&')[0]);
+		AssertFallbackUserAgentSentAndSavedOnce();
 	}
 
 	[Fact]
@@ -161,7 +158,7 @@ public class FullAdsTests : EngineTest
 	public void AFingerHeldOnTheAdSinceBeforeItShowedDoesNotClickIt()
 	{
 		ShowAd(3);
-		Input.touches = new[] { new Touch { position = new Vector2(Screen.width / 2, Screen.height / 2), phase = TouchPhase.Stationary } };
+		Touch(Screen.width / 2, Screen.height / 2, TouchPhase.Stationary);
 		Host.Frame();
 		Assert.Empty(Host.openedURLs);
 		Assert.Equal(new[] { "received" }, told);
