@@ -6,7 +6,7 @@ using System.IO;
 
 
 public class BannerAdsController : MonoBehaviour{
-     private const string addMainUrl = "http://ads.example/AdsServletMain?";
+     private const string adsMainUrl = "http://ads.example/AdsServletMain?";
      public zneGifComponent _gifComponent;
      private bool  isGif=true; 
 
@@ -45,7 +45,7 @@ public class BannerAdsController : MonoBehaviour{
 	// Use this for initialization
 	void Start () {
 			 
-		fetchAdsUrl = addMainUrl +"SMAppID="+FullAdsController.smAppId.ToString () +"&PlatformID="+platformId+"&SMversion=13"+"&DeviceID="+SystemInfo.deviceUniqueIdentifier;
+		fetchAdsUrl = adsMainUrl +"SMAppID="+FullAdsController.smAppId.ToString () +"&PlatformID="+platformId+"&SMversion=13"+"&DeviceID="+SystemInfo.deviceUniqueIdentifier;
 		
 		if(userAgent != null  && userAgent != "none" && userAgent.Length >0)
 		 fetchAdsUrl =fetchAdsUrl+"&UserAgentSM="+userAgent;

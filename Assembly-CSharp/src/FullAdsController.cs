@@ -15,7 +15,7 @@ public class FullAdsController : MonoBehaviour{
 	public int smAppIdiPhone = -1;
 	public int smAppIdAndroid = -1;
 	public int smAppIdWindow = -1;
-	 private const string addMainUrl = "http://ads.example/AdsServletMain?";
+	 private const string adsMainUrl = "http://ads.example/AdsServletMain?";
 
 	public bool ChinaEnabled;
 	public bool SMAdsEnabled;
@@ -67,7 +67,7 @@ public class FullAdsController : MonoBehaviour{
 	// Use this for initialization
 	void Start () {
 		_state = State.EIdle;
-	 fetchAdsUrl = addMainUrl +"SMAppID="+smAppId.ToString () +"&PlatformID="+platformId+"&SMversion=13"+"&DeviceID="+SystemInfo.deviceUniqueIdentifier+"&AdsType=FullAds";
+	 fetchAdsUrl = adsMainUrl +"SMAppID="+smAppId.ToString () +"&PlatformID="+platformId+"&SMversion=13"+"&DeviceID="+SystemInfo.deviceUniqueIdentifier+"&AdsType=FullAds";
 		
 
 		
